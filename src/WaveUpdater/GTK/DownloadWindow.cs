@@ -34,7 +34,7 @@ namespace WaveUpdater.GTK
 		{
 			Build ();
 
-			var icon = Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "Resources/AppIcon.ico");
+			var icon = System.IO.Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "Resources/AppIcon.ico");
 			this.SetIconFromFile (icon);
 
 			this.parameters = parameters;
@@ -54,14 +54,14 @@ namespace WaveUpdater.GTK
 
 			this.sizeLabel1.Text = string.Format ("Update size: {0}", ToMBString (size));
 
-			var path = Path.Combine(Environment.GetFolderPath (Environment.SpecialFolder.ApplicationData), "WaveEngine2", "Updates");
+			var path = System.IO.Path.Combine(Environment.GetFolderPath (Environment.SpecialFolder.ApplicationData), "WaveEngine2", "Updates");
 
 			if (!Directory.Exists (path))
 			{
 				Directory.CreateDirectory (path);
 			}
 
-			filePath = Path.Combine (path, Path.GetFileName (url));
+			filePath = System.IO.Path.Combine (path, System.IO.Path.GetFileName (url));
 
 			DownloadState = DownloadState.Info;
 		}
@@ -207,12 +207,12 @@ namespace WaveUpdater.GTK
 				{
 					client.DownloadProgressChanged += this.OnDownloadProgress;
 					await client.DownloadFileTaskAsync (new Uri (this.url), this.filePath);
-					this.DownloadState = DownloadState.Installing;
+					Gtk.Application.Invoke ((a, b) => this.DownloadState = DownloadState.Installing);
 				}
 				catch (Exception ex)
 				{
 					this.errorMessage = ex.Message;
-					this.DownloadState = DownloadState.Error;
+					Gtk.Application.Invoke ((a, b) => this.DownloadState = DownloadState.Error);
 				}
 			}
 		}

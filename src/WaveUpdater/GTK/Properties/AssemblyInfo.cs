@@ -1,0 +1,4 @@
+using System.Reflection;
+
+[assembly: AssemblyTitle ("WaveUpdater.GTK")]
+[assembly: AssemblyVersion (System.AssemblyVersionInformation.Version)]
