@@ -59,6 +59,7 @@ namespace WaveUpdater.GTK.Tests
 		{
 			this.Open (this.Serve ());
 			var progressShown = false;
+			DownloadState? stateWhileHeld = null;
 			var output = Path.GetTempFileName ();
 			var stdout = Syscall.dup (1);
 			var file = Syscall.open (output, OpenFlags.O_WRONLY);
@@ -69,6 +70,14 @@ namespace WaveUpdater.GTK.Tests
 					progressShown |= this.Find<Gtk.Label> ("stepLabel").LabelProp == "Downloading new version"
 						&& Regex.IsMatch (this.Find<Gtk.Label> ("processLabel").Text, @"^\d\.\d\d MB of 0\.57 MB, \d+% complete$")
 						&& this.Find<Gtk.ProgressBar> ("progressbar").Fraction > 0;
+					if (progressShown && stateWhileHeld == null)
+					{
+						// Holds the main loop past the download's end: the step may change only on the loop's thread.
+						for (var i = 0; i < 500 && new FileInfo (this.filePath).Length < this.package.Length; i++)
+							Thread.Sleep (10);
+						Thread.Sleep (300);
+						stateWhileHeld = this.window.DownloadState;
+					}
 					return false;
 				}), "the updater did not close");
 			}
@@ -79,6 +88,7 @@ namespace WaveUpdater.GTK.Tests
 			}
 
 			Assert.IsTrue (progressShown);
+			Assert.AreEqual (DownloadState.Downloading, stateWhileHeld);
 			CollectionAssert.AreEqual (this.package, File.ReadAllBytes (this.filePath));
 			for (var i = 0; i < 50 && File.ReadAllText (output) == string.Empty; i++)
 				Thread.Sleep (100);
@@ -118,6 +128,10 @@ namespace WaveUpdater.GTK.Tests
 		{
 			this.Open ("http://127.0.0.1:1/test-update.deb");
 			Assert.IsTrue (this.Click ("cancelButton", () => false));
+
+			// So does closing the window from its title bar.
+			this.Open ("http://127.0.0.1:1/test-update.deb");
+			Assert.IsTrue (this.Run (() => this.window.ProcessEvent (Gdk.EventHelper.New (Gdk.EventType.Delete)), () => false));
 		}
 
 		void AssertError ()
@@ -176,13 +190,18 @@ namespace WaveUpdater.GTK.Tests
 			return string.Format ("http://127.0.0.1:{0}/test-update.deb", ((IPEndPoint)this.server.LocalEndpoint).Port);
 		}
 
-		// Clicks the button inside the main loop, then runs the loop until the updater quits it (true),
-		// or until done holds or 10 s pass (false).
 		bool Click (string button, Func<bool> done)
+		{
+			return this.Run (() => this.Find<Gtk.Button> (button).Click (), done);
+		}
+
+		// Takes the step (a click or a close) inside the main loop, then runs the loop until the updater quits it (true),
+		// or until done holds or 10 s pass (false).
+		bool Run (Action step, Func<bool> done)
 		{
 			var stop = DateTime.Now.AddSeconds (10);
 			var quitByTest = false;
-			Gtk.Application.Invoke (delegate { this.Find<Gtk.Button> (button).Click (); });
+			Gtk.Application.Invoke (delegate { step (); });
 			var poll = GLib.Timeout.Add (20, () => {
 				if (!done () && DateTime.Now < stop)
 					return true;

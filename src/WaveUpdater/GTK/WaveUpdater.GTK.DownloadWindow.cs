@@ -256,6 +256,7 @@ namespace WaveUpdater.GTK
 			this.Show ();
 			this.nextButton.Clicked += new global::System.EventHandler (this.OnNextClicked);
 			this.cancelButton.Clicked += new global::System.EventHandler (this.OnCancelClicked);
+			this.DeleteEvent += new global::Gtk.DeleteEventHandler (this.OnCancelClicked);
 		}
 	}
 }
