@@ -149,23 +149,19 @@ namespace WaveUpdater.GTK
 
 		bool CheckCurrentInstall()
 		{
-			var currentCheck = false;
 			if (File.Exists (filePath))
 			{
 				var info = new FileInfo (filePath);
 				return info.Length == size;
 			}
-			return currentCheck;
+			return false;
 		}
 
 		private async void InstallUpdate()
 		{
-			var x = "software-center";
-
-			var y = this.filePath;
 			var info = new ProcessStartInfo ();
-			info.FileName = x;
-			info.Arguments = y;
+			info.FileName = "software-center";
+			info.Arguments = this.filePath;
 			info.WorkingDirectory = string.Empty;
 			info.RedirectStandardOutput = false;
 			info.RedirectStandardError = false;
