@@ -48,7 +48,7 @@ namespace WaveUpdater.GTK
 			this.nameLabel1.UseMarkup = true;
 
 			this.stepLabel.ModifyFont (Pango.FontDescription.FromString ("Arial 12"));
-			this.stepLabel.ModifyFg (Gtk.StateType.Normal,new Gdk.Color ((byte)20, (byte)20, (byte)20));
+			this.stepLabel.ModifyFg (Gtk.StateType.Normal,new Gdk.Color (20, 20, 20));
 
 			this.nameLabel1.LabelProp = string.Format("<b>{0}</b>", versionTitle);
 

@@ -15,7 +15,7 @@ namespace WaveUpdater.GTK
 			this.nameLabel.UseMarkup = true;
 
 			this.label2.ModifyFont (Pango.FontDescription.FromString ("Arial 12"));
-			this.label2.ModifyFg (Gtk.StateType.Normal,new Gdk.Color ((byte)20, (byte)20, (byte)20));
+			this.label2.ModifyFg (Gtk.StateType.Normal,new Gdk.Color (20, 20, 20));
 		}
 
 		public void SetData(string name, long size)
