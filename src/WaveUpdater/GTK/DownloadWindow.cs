@@ -91,7 +91,7 @@ namespace WaveUpdater.GTK
 				this.downloadPanel.Visible = false;
 				this.stepLabel.LabelProp = "Update Summary";
 				this.nextButton.Sensitive = true;
-				this.successPabel.Visible = false;
+				this.successPanel.Visible = false;
 				this.errorPanel.Visible = false;
 				break;
 			case DownloadState.Downloading:
@@ -99,7 +99,7 @@ namespace WaveUpdater.GTK
 				this.infoPanel.Visible = false;
 				this.downloadPanel.Visible = true;
 				this.nextButton.Sensitive = false;
-				this.successPabel.Visible = false;
+				this.successPanel.Visible = false;
 				this.errorPanel.Visible = false;
 
 				if (!CheckCurrentInstall())
@@ -119,7 +119,7 @@ namespace WaveUpdater.GTK
 				this.nextButton.Sensitive = false;
 				this.processLabel.Text = string.Empty;
 				this.progressbar.Fraction = 1;
-				this.successPabel.Visible = false;
+				this.successPanel.Visible = false;
 				this.errorPanel.Visible = false;
 
 				InstallUpdate ();
@@ -130,7 +130,7 @@ namespace WaveUpdater.GTK
 				this.downloadPanel.Visible = false;
 				this.nextButton.Visible = false;
 				this.cancelButton.Label = "OK";
-				this.successPabel.Visible = true;
+				this.successPanel.Visible = true;
 				this.errorPanel.Visible = false;
 				break;
 			case DownloadState.Error:
@@ -139,7 +139,7 @@ namespace WaveUpdater.GTK
 				this.downloadPanel.Visible = false;
 				this.nextButton.Visible = false;
 				this.cancelButton.Label = "OK";
-				this.successPabel.Visible = false;
+				this.successPanel.Visible = false;
 				this.errorPanel.Visible = true;
 				break;
 			default:

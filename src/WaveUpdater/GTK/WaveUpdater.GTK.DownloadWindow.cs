@@ -11,7 +11,7 @@ namespace WaveUpdater.GTK
 		private global::Gtk.VBox downloadPanel;
 		private global::Gtk.Label processLabel;
 		private global::Gtk.ProgressBar progressbar;
-		private global::Gtk.HBox successPabel;
+		private global::Gtk.HBox successPanel;
 		private global::Gtk.Image image16;
 		private global::Gtk.VBox vbox2;
 		private global::Gtk.Label label1;
@@ -116,16 +116,16 @@ namespace WaveUpdater.GTK
 			downloadChild.Fill = false;
 
 			// Success panel
-			this.successPabel = new global::Gtk.HBox ();
-			this.successPabel.Name = "successPabel";
-			this.successPabel.Spacing = 6;
-			this.successPabel.BorderWidth = 12;
+			this.successPanel = new global::Gtk.HBox ();
+			this.successPanel.Name = "successPanel";
+			this.successPanel.Spacing = 6;
+			this.successPanel.BorderWidth = 12;
 
 			this.image16 = new global::Gtk.Image ();
 			this.image16.Name = "image16";
 			this.image16.Pixbuf = global::Stetic.IconLoader.LoadIcon (this, "gtk-apply", global::Gtk.IconSize.Menu);
-			this.successPabel.Add (this.image16);
-			var successImageChild = (global::Gtk.Box.BoxChild)this.successPabel [this.image16];
+			this.successPanel.Add (this.image16);
+			var successImageChild = (global::Gtk.Box.BoxChild)this.successPanel [this.image16];
 			successImageChild.Position = 0;
 			successImageChild.Expand = false;
 			successImageChild.Fill = false;
@@ -143,14 +143,14 @@ namespace WaveUpdater.GTK
 			successLabelChild.Expand = false;
 			successLabelChild.Fill = false;
 
-			this.successPabel.Add (this.vbox2);
-			var successTextChild = (global::Gtk.Box.BoxChild)this.successPabel [this.vbox2];
+			this.successPanel.Add (this.vbox2);
+			var successTextChild = (global::Gtk.Box.BoxChild)this.successPanel [this.vbox2];
 			successTextChild.Position = 1;
 			successTextChild.Expand = false;
 			successTextChild.Fill = false;
 
-			this.infoPanel2.Add (this.successPabel);
-			var successChild = (global::Gtk.Box.BoxChild)this.infoPanel2 [this.successPabel];
+			this.infoPanel2.Add (this.successPanel);
+			var successChild = (global::Gtk.Box.BoxChild)this.infoPanel2 [this.successPanel];
 			successChild.Position = 3;
 			successChild.Expand = false;
 			successChild.Fill = false;
